@@ -1,0 +1,78 @@
+using System.Collections;
+using System.Collections.Generic;
+using System;
+using UnityEngine;
+
+public class ScreenResolutionManager : MonoBehaviour
+{
+    public static Action onScreenResolutionSet;
+    // Start is called before the first frame update
+    void Start()
+    {
+        StartCoroutine(manageResolution());
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// On first run stores the index of the native resolution among widths of at least 640, then
+    /// always raises onScreenResolutionSet.
+    /// </summary>
+    private IEnumerator manageResolution()
+    {
+        if (PlayerPrefs.GetInt("resolution_dropdown", -1) == -1) //check if user preferences already exist: if not set to native and save it to preferences
+        {
+            Resolution nativeRes = Screen.currentResolution;
+            // In fullscreen on Windows it leaves fullscreen and waits two frames before reading
+            // the resolution again.
+            if (Application.platform == RuntimePlatform.WindowsPlayer) //hack because Unity can't detect native resolution in windows 
+            {
+                if (Screen.fullScreen)
+                {
+                    Resolution preVal = Screen.currentResolution;
+                    Screen.fullScreen = false;
+                    yield return null;
+                    yield return null;
+                    nativeRes = Screen.currentResolution;
+                }
+                else
+                {
+                    nativeRes = Screen.currentResolution;
+                }
+            }
+            Screen.SetResolution(nativeRes.width, nativeRes.height, true);
+            yield return null;
+            Resolution[] resolutions = Screen.resolutions;
+            //process only available resolutions so that we can easily switch
+
+            int currentIndex = 0;
+            // Counts entries of width 640 or more before the native one; if it is not found the
+            // index ends at that count.
+            foreach (Resolution res in resolutions)
+            {
+                if (res.width >= 640)
+                {
+                    if (res.width == nativeRes.width)
+                    {
+                        if (res.height == nativeRes.height)
+                        {
+                            break;
+                        }
+                    }
+                    currentIndex++;
+                }
+            }
+            if (currentIndex == -1)
+            {
+                currentIndex = 0;
+            }
+            PlayerPrefs.SetInt("resolution_dropdown", currentIndex);
+        }
+
+        if (onScreenResolutionSet != null ) onScreenResolutionSet();
+    }
+}
