@@ -4,12 +4,12 @@ public class InteractionAudioBehaviour : MonoBehaviour
 {
     void OnEnable()
     {
-        
+        TreasureHuntEvents.onInteracted += onInteraction;
     }
 
     void OnDisable()
     {
-        
+        TreasureHuntEvents.onInteracted -= onInteraction;
     }
 
     /// <summary>

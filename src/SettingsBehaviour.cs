@@ -69,6 +69,7 @@ public class SettingsBehaviour : MonoBehaviour
         float newSfxVolume = sfxSlider.value;
         PlayerPrefs.SetFloat("music_volume", newMusicVolume);
         PlayerPrefs.SetFloat("sfx_volume", newSfxVolume);
+        AudioManager.onVolumesChanged();
         gameObject.SetActive(false);
     }
         

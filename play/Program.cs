@@ -1,0 +1,7 @@
+using System;
+
+Host host = new Host();
+string line;
+while ((line = Console.ReadLine()) != null && host.execute(line))
+{
+}

@@ -1,0 +1,8 @@
+public enum InteractionAudioType
+{
+    Paper,
+    Creak,
+    Water,
+    Flush,
+    Poppy
+}

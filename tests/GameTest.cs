@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts with cleared PlayerPrefs, its own persistent data folder, fresh singletons and
+/// achievements, and the game's printed lines captured.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter output = new StringWriter();
+    readonly TextWriter _console = Console.Out;
+    protected Host host;
+
+    protected GameTest()
+    {
+        PlayerPrefs.DeleteAll();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "treasure-hunt-tests", Guid.NewGuid().ToString());
+        GameState.deleteInstance();
+        DialogueModel.deleteInstance();
+        typeof(GameModel).GetField("_model", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        SteamUserStats.ResetAll();
+        Console.SetOut(output);
+        host = new Host();
+    }
+
+    /// <summary>Runs the commands as typed lines; returns what they printed.</summary>
+    protected string run(params string[] lines)
+    {
+        int start = output.ToString().Length;
+        foreach (string line in lines) host.execute(line);
+        return output.ToString().Substring(start);
+    }
+
+    protected static GameObject find(string path)
+    {
+        string[] parts = path.Split('/', 2);
+        GameObject root = GameObject.Find(parts[0]);
+        return parts.Length == 1 ? root : root?.transform.Find(parts[1])?.gameObject;
+    }
+
+    protected string savePath => Path.Combine(Application.persistentDataPath, "save.dat");
+
+    public void Dispose()
+    {
+        Console.SetOut(_console);
+        Directory.Delete(Application.persistentDataPath, true);
+    }
+}
