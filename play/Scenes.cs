@@ -176,7 +176,8 @@ public static class Scenes
         pet.AddComponent<DynamicInteractableBehaviour>();
         GameObject petModel = obj("Model", pet, 2, 0.5f, -2);
         petModel.AddComponent<Animator>();
-        petModel.AddComponent<BoxCollider>();
+        // Taller than the items, so a tap on the pet reaches it wherever it stands.
+        petModel.AddComponent<BoxCollider>().size = new Vector3(1, 5, 1);
         obj("Highlight", petModel, 2, 0.5f, -2);
 
         GameObject uiRoot = obj("UI");
