@@ -139,6 +139,8 @@ public class Host
         if (image != null && image.enabled && image.sprite != null) shows += " sprite " + image.sprite.name;
         SpriteRenderer sprite = g.GetComponent<SpriteRenderer>();
         if (sprite != null && sprite.sprite != null) shows += " sprite " + sprite.sprite.name;
+        AudioSource audio = g.GetComponent<AudioSource>();
+        if (audio != null) shows += " volume " + audio.volume.ToString("0.###", CultureInfo.InvariantCulture);
         if (g.GetComponent<NavMeshAgent>() != null || g.GetComponent<Camera>() != null) shows += " at " + g.transform.position;
         if (g.layer == 8) shows += " highlighted";
         Console.WriteLine(new string(' ', depth * 2) + g.name + shows);
