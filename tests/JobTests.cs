@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,13 +10,16 @@ using Xunit;
 /// <summary>Helpers for playing through the Host's commands and reading the screen's objects.</summary>
 public abstract class PlayTest : GameTest
 {
-    /// <summary>Continues a save at the clue, closing the clue unless asked; returns what it printed.</summary>
-    protected string startGame(int clue, bool close = true)
+    /// <summary>Continues a save at the clue with a history (newest first), closing the clue unless asked; returns what it printed.</summary>
+    protected string startGame(int clue, bool close = true, params string[] history)
     {
         GameState.getInstance().activeClueIndex = clue;
+        GameState.getInstance().interactionHistory.AddRange(history);
         GameState.getInstance().saveToFile();
         return run("click English", "click Continue", "wait 0.1", close ? "click UI/Clue/CloseBtn" : "");
     }
+
+    protected int count(string text) => Regex.Matches(output.ToString(), Regex.Escape(text)).Count;
 
     protected static T get<T>(string path) where T : Component => find(path).GetComponent<T>();
     protected static string text(string path) => get<TextMeshProUGUI>(path).text;

@@ -1,29 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Starts a saved game at a clue with a history (newest first), the clue panel closed.</summary>
-public abstract class RunningGameTest : GameTest
-{
-    protected void start(int clue, params string[] history)
-    {
-        GameState state = GameState.getInstance();
-        state.activeClueIndex = clue;
-        state.interactionHistory.AddRange(history);
-        state.saveToFile();
-        GameState.deleteInstance();
-        run("click English", "click Continue", "wait 0.1", "click Close");
-    }
-
-    protected int count(string text) => Regex.Matches(output.ToString(), Regex.Escape(text)).Count;
-}
-
-public class VerifyTests : RunningGameTest
+public class VerifyTests : PlayTest
 {
     /// <summary>Clue 1 is bed7b then bed6a; clue 7 is bed6b alone, passing as either of the last two.</summary>
     [Theory]
@@ -33,7 +16,7 @@ public class VerifyTests : RunningGameTest
     [InlineData(7, "bed7b,bed6b", "bed1a", 7, "bed1a,bed7b")]
     public void answerIsCheckedAgainstTheLastTwoInteractions(int clue, string saved, string id, int clueAfter, string historyAfter)
     {
-        start(clue, saved.Split(','));
+        startGame(clue, true, saved.Split(','));
 
         run("tap " + id.Substring(0, id.Length - 1), "wait 3", "click " + GameModel.getInstance().getInteractionForId(id).text, "wait 5");
 
@@ -113,12 +96,12 @@ public class SettingsTests : GameTest
     }
 }
 
-public class DialogueTests : RunningGameTest
+public class DialogueTests : PlayTest
 {
     [Fact]
     public void linesShowInOrderAndCloseAfterTheLast()
     {
-        start(1);
+        startGame(1);
         GameObject panel = find("UI/Dialogue");
         panel.SetActive(true);
         string shown() => panel.transform.Find("Chara").GetComponent<TextMeshProUGUI>().text + ": " +
@@ -138,7 +121,7 @@ public class DialogueTests : RunningGameTest
     }
 }
 
-public class AchievementTests : RunningGameTest
+public class AchievementTests : PlayTest
 {
     /// <summary>A held achievement is neither set nor stored again.</summary>
     [Theory]
@@ -147,7 +130,7 @@ public class AchievementTests : RunningGameTest
     public void bookwormNeedsAllThreeReads(bool held, int lines)
     {
         if (held) Steamworks.SteamUserStats.SetAchievement("bookworm_achievement");
-        start(1);
+        startGame(1);
 
         TreasureHuntEvents.onInteracted("bed7a");
         TreasureHuntEvents.onInteracted("bed6a");
@@ -160,7 +143,7 @@ public class AchievementTests : RunningGameTest
     [Fact]
     public void inspectorCountsDistinctItems()
     {
-        start(1);
+        startGame(1);
 
         foreach (string id in new[] { "bed1", "bed6", "bed7", "hall5", "bath1", "bath2", "bath2" })
             TreasureHuntEvents.onInspected(id);
@@ -177,7 +160,7 @@ public class AchievementTests : RunningGameTest
     [InlineData("peta", "creak")]
     public void interactionTypePicksTheClip(string id, string clip)
     {
-        start(1);
+        startGame(1);
         int from = output.ToString().Length;
 
         TreasureHuntEvents.onInteracted(id);
