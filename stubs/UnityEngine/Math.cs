@@ -86,6 +86,5 @@ namespace UnityEngine
     public struct Resolution
     {
         public int width, height;
-        public override string ToString() => width + " x " + height;
     }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
     {
         Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => _bools[name] = value;
-        public bool GetBool(string name) => _bools.TryGetValue(name, out bool v) && v;
     }
 
     public class SpriteRenderer : Component

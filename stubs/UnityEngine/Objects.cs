@@ -124,7 +124,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.startCoroutine(this, routine);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal List<Transform> _children = new List<Transform>();
@@ -147,7 +147,6 @@ namespace UnityEngine
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => _children.Count;
         public Transform GetChild(int index) => _children[index];
-        public IEnumerator GetEnumerator() => _children.GetEnumerator();
 
         /// <summary>Reparenting moves a root out of its scene's roots; positions stay as they are.</summary>
         public Transform parent

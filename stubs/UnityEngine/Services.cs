@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, Return, Escape, A, D, S, W, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { None, Space, A, D, S, W, LeftArrow, RightArrow, UpArrow, DownArrow }
 
     public struct Touch
     {
