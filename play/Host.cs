@@ -44,7 +44,10 @@ public class Host
                 if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return fail("wait SECONDS");
                 for (int i = 0; i < Math.Round(seconds / FrameTime) && !Application.quitRequested; i++) Engine.Step(FrameTime);
                 break;
-            case "focus": Engine.Focus(arg != "off"); break;
+            case "focus":
+                if (arg != "on" && arg != "off") return fail("focus on|off");
+                Engine.Focus(arg == "on");
+                break;
             case "look": look(); break;
             case "quit": return false;
             default: return fail("unknown command " + words[0] + " (click, tap, key, set, wait, focus, look, quit)");
@@ -106,10 +109,11 @@ public class Host
     {
         int split = arg.LastIndexOf(' ');
         string what = split > 0 ? arg.Substring(0, split) : arg;
-        float.TryParse(arg.Substring(split + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value);
+        bool number = float.TryParse(arg.Substring(split + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value);
         Slider slider = find<Slider>(what) ?? find<Transform>(what)?.GetComponentInChildren<Slider>();
         TMP_Dropdown dropdown = find<TMP_Dropdown>(what) ?? find<Transform>(what)?.GetComponentInChildren<TMP_Dropdown>();
-        if (slider != null && value >= slider.minValue && value <= slider.maxValue) slider.value = value;
+        if (!number) fail("set PATH VALUE");
+        else if (slider != null && value >= slider.minValue && value <= slider.maxValue) slider.value = value;
         else if (dropdown != null && value >= 0 && value < dropdown.options.Count && value % 1 == 0) dropdown.value = (int)value;
         else fail("no slider or dropdown " + what + " that takes " + arg.Substring(split + 1));
     }
