@@ -91,13 +91,13 @@ public class Host
             at = new Vector3(x, 0, z);
         else
         {
-            GameObject g = Engine.liveObjects().FirstOrDefault(o => o.name == what || path(o) == what);
-            if (g == null)
+            Transform shown = find<Transform>(what);
+            if (shown == null)
             {
                 fail("nothing shown named " + what);
                 return;
             }
-            at = g.transform.position;
+            at = shown.position;
         }
         Input.mousePosition = new Vector3(at.x, at.z, 0);
         Input.PressMouse();

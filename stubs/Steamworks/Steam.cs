@@ -28,8 +28,6 @@ namespace Steamworks
         static HashSet<string> _set = new HashSet<string>();
         static HashSet<string> _stored = new HashSet<string>();
 
-        public static IEnumerable<string> storedAchievements => _stored;
-
         public static bool RequestCurrentStats()
         {
             foreach (Action<UserStatsReceived_t> handler in Callback<UserStatsReceived_t>.handlers.ToArray()) handler(new UserStatsReceived_t());
