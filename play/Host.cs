@@ -21,7 +21,8 @@ public class Host
         Engine.Reset();
         Scenes.register();
         SceneManager.LoadScene("Menuscene");
-        Engine.Step(FrameTime);
+        Engine.Step(FrameTime); // loads the scene at its end
+        Engine.Step(FrameTime); // its first frame: Start
     }
 
     /// <summary>Carries out one command; false once the game should end.</summary>
@@ -118,9 +119,11 @@ public class Host
         else fail("no slider or dropdown " + what + " that takes " + arg.Substring(split + 1));
     }
 
-    /// <summary>The screen: the loaded scenes, then each active object with what it shows.</summary>
+    /// <summary>The screen: its settings, the loaded scenes, then each active object with what it shows.</summary>
     static void look()
     {
+        Console.WriteLine("screen " + Screen.currentResolution.width + "x" + Screen.currentResolution.height
+                          + (Screen.fullScreen ? " full screen" : " windowed") + ", anti-aliasing " + QualitySettings.antiAliasing);
         foreach (Scene scene in SceneManager.loadedScenes)
         {
             Console.WriteLine("[" + scene.name + "]");

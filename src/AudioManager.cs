@@ -158,12 +158,23 @@ public class AudioManager : MonoBehaviour
 
     void onPlayInteraction(InteractionAudioType type)
     {
-        // Every type other than Paper plays the creak clip.
         AudioClip clip = creak;
         
         if (type == InteractionAudioType.Paper)
         {
             clip = paperUnfold;
+        }
+        else if (type == InteractionAudioType.Water)
+        {
+            clip = water;
+        }
+        else if (type == InteractionAudioType.Flush)
+        {
+            clip = flush;
+        }
+        else if (type == InteractionAudioType.Poppy)
+        {
+            clip = poppyNoise;
         }
         sfxSource.PlayOneShot(clip);
     }

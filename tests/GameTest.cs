@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts with cleared PlayerPrefs, its own persistent data folder, fresh singletons and
+/// Each test starts with its own persistent data folder, so no PlayerPrefs, fresh singletons and
 /// achievements, and the game's printed lines captured.
 /// </summary>
 public abstract class GameTest : IDisposable
@@ -19,13 +19,19 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        PlayerPrefs.DeleteAll();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "treasure-hunt-tests", Guid.NewGuid().ToString());
+        SteamUserStats.ResetAll();
+        Console.SetOut(output);
+        restart();
+    }
+
+    /// <summary>As a new run with the same data folder: prefs read again, fresh singletons, Menuscene.</summary>
+    protected void restart()
+    {
+        typeof(PlayerPrefs).GetField("_file", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameState.deleteInstance();
         DialogueModel.deleteInstance();
         typeof(GameModel).GetField("_model", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        SteamUserStats.ResetAll();
-        Console.SetOut(output);
         host = new Host();
     }
 

@@ -100,7 +100,7 @@ public class JobTests : PlayTest
     public void rightInteractionFadesRecordsAndOpensTheNextClue()
     {
         startGame(2);
-        Assert.Contains("♪ Sfx: creak", run("tap Pet", "click Give a treat", "wait 1.2"));
+        Assert.Contains("♪ Sfx: poppy_noise", run("tap Pet", "click Give a treat", "wait 1.2"));
         Assert.Equal("You gave Poppy a treat.", text("UI/Mask/Text"));
         Assert.Contains("♪ Sfx: success", run("wait 1.2"));
         Assert.False(shown("UI/Mask"));

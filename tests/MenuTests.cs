@@ -39,9 +39,7 @@ public class MenuTests : PlayTest
             "click UI/Clue/CloseBtn", "tap bed1", "wait 2", "click Make the bed", "wait 5",
             "click UI/HUD/HomeBtn", "click Yes", "wait 0.1", "click Continue", "wait 0.1");
         resumedAtClue1();
-        PlayerPrefs.DeleteAll();
-        GameState.deleteInstance();
-        host = new Host();
+        restart();
         run("click English", "click Continue", "wait 0.1");
         resumedAtClue1();
     }
@@ -54,18 +52,21 @@ public class MenuTests : PlayTest
     }
 
     [Fact]
-    public void savedSettingsGoToThePrefsAndTheSoundSources()
+    public void savedSettingsReachTheSoundAndScreenAndOutlastARestart()
     {
         run("click English", "click Settings", "set Canvas/Settings/Music 0.5", "set Canvas/Settings/Sfx 0.75",
             "set Canvas/Settings/ScreenMode 1", "set Canvas/Settings/Anti Aliasing 2", "click Canvas/Settings/SaveBtn");
         Assert.False(shown("Canvas/Settings"));
-        Assert.Equal(0.5f, PlayerPrefs.GetFloat("music_volume"));
-        Assert.Equal(1, PlayerPrefs.GetInt("screen_dropdown"));
-        Assert.Equal(2, PlayerPrefs.GetInt("antialiasing_dropdown"));
         Assert.Equal(4, QualitySettings.antiAliasing);
         Assert.False(Screen.fullScreen);
         Assert.Equal(0.1f, get<AudioSource>("AudioManager/Music").volume, 4);
         Assert.Equal(0.75f, get<AudioSource>("AudioManager/Sfx").volume);
+        Assert.StartsWith("screen 1920x1080 windowed, anti-aliasing 4\n", run("look"));
+        restart();
+        string settings = run("click English", "click Settings", "look");
+        Assert.Contains("Slider = 0.5\n", settings);
+        Assert.Contains("[Windowed]", settings);
+        Assert.Contains("[4x]", settings);
     }
 
     [Fact]
@@ -100,7 +101,7 @@ public class MenuTests : PlayTest
     }
 
     [Fact]
-    public void japanesePlayShowsJapaneseMenuAndClueInTheJapaneseFont()
+    public void japanesePlayShowsJapaneseMenuAndClueInTheJapaneseFontAndTheNextRunKeepsIt()
     {
         GameState.getInstance().activeClueIndex = 1;
         GameState.getInstance().saveToFile();
@@ -111,5 +112,9 @@ public class MenuTests : PlayTest
         TextMeshProUGUI clue = get<TextMeshProUGUI>("UI/Clue/Paper/Text");
         Assert.Equal("開けてから読んで。\n<color=\"red\" >-- 引き出し→本棚。\n母さん", clue.text);
         Assert.Equal("jp_font", clue.font.name);
+        run("click UI/HUD/HomeBtn", "click はい");
+        restart();
+        Assert.True(shown("Canvas/MainMenu"));
+        Assert.Equal("キリの宝", text("Canvas/MainMenu/Title"));
     }
 }

@@ -155,9 +155,9 @@ public class AchievementTests : PlayTest
     [Theory]
     [InlineData("bed6a", "paper_unfold")]
     [InlineData("bed1a", "creak")]
-    [InlineData("bath1b", "creak")]
-    [InlineData("bath4a", "creak")]
-    [InlineData("peta", "creak")]
+    [InlineData("bath1b", "water")]
+    [InlineData("bath4a", "flush")]
+    [InlineData("peta", "poppy_noise")]
     public void interactionTypePicksTheClip(string id, string clip)
     {
         startGame(1);

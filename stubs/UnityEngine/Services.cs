@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's services: input, physics, camera, data, application, screen, log.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -126,18 +127,39 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in memory for the run.</summary>
+    /// <summary>Kept in prefs.json in the persistent data folder: read at first use there, written at each change.</summary>
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> _prefs = new Dictionary<string, object>();
-        static T get<T>(string key, T defaultValue) => _prefs.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
+        static string _file;
+        static Dictionary<string, string> _prefs;
+
+        static Dictionary<string, string> prefs
+        {
+            get
+            {
+                string file = Path.Combine(Application.persistentDataPath, "prefs.json");
+                if (file != _file)
+                {
+                    _file = file;
+                    _prefs = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+                }
+                return _prefs;
+            }
+        }
+
+        static T get<T>(string key, T defaultValue) =>
+            prefs.TryGetValue(key, out string v) ? (T)Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture) : defaultValue;
+        static void set(string key, object value)
+        {
+            prefs[key] = Convert.ToString(value, CultureInfo.InvariantCulture);
+            File.WriteAllText(_file, JsonSerializer.Serialize(_prefs));
+        }
         public static string GetString(string key, string defaultValue = "") => get(key, defaultValue);
         public static int GetInt(string key, int defaultValue = 0) => get(key, defaultValue);
         public static float GetFloat(string key, float defaultValue = 0) => get(key, defaultValue);
-        public static void SetString(string key, string value) => _prefs[key] = value;
-        public static void SetInt(string key, int value) => _prefs[key] = value;
-        public static void SetFloat(string key, float value) => _prefs[key] = value;
-        public static void DeleteAll() => _prefs.Clear();
+        public static void SetString(string key, string value) => set(key, value);
+        public static void SetInt(string key, int value) => set(key, value);
+        public static void SetFloat(string key, float value) => set(key, value);
     }
 
     public class TextAsset : Object
