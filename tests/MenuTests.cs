@@ -16,7 +16,7 @@ public class MenuTests : PlayTest
         Assert.Equal("New game", text("Canvas/MainMenu/Start/Start"));
         Assert.False(shown("Canvas/MainMenu/Start/Load"));
         GameState.getInstance().saveToFile();
-        host = new Host();
+        restart();
         run("click English");
         Assert.Equal("Continue", text("Canvas/MainMenu/Start/Load"));
     }
