@@ -46,9 +46,9 @@ public class CharacterController : MonoBehaviour
             {
                 Vector3 diff = (transform.position - _prevPos).normalized;
                 // Y is zeroed so facing follows horizontal travel since the last frame and the
-                // model stays upright.
+                // model stays upright; a frame without travel keeps the facing.
                 diff = new Vector3(diff.x, 0, diff.z);
-                transform.rotation = Quaternion.LookRotation(diff, Vector3.up);
+                if (diff.magnitude > 0) transform.rotation = Quaternion.LookRotation(diff, Vector3.up);
                 _prevPos = transform.position;
             }
 

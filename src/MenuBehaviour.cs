@@ -57,8 +57,8 @@ public class MenuBehaviour : MonoBehaviour
 
     public void loadGame()
     {
-        // Loads the Bedroom singly, replacing the menu, then adds GameScene on top.
-        SceneManager.LoadScene("Bedroom");
+        // Loads the saved room singly, replacing the menu, then adds GameScene on top.
+        SceneManager.LoadScene(GameState.getInstance().currentRoom);
         SceneManager.LoadScene("GameScene", LoadSceneMode.Additive);
     }
 

@@ -128,6 +128,7 @@ public class RoomsManager : MonoBehaviour
 
         // Updated after the event so listeners receive both the old and new room names.
         currentRoom = roomName;
+        GameState.getInstance().currentRoom = roomName;
 
         changeRoomSprite();
     }

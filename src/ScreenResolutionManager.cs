@@ -50,12 +50,14 @@ public class ScreenResolutionManager : MonoBehaviour
             //process only available resolutions so that we can easily switch
 
             int currentIndex = 0;
-            // Counts entries of width 640 or more before the native one; if it is not found the
-            // index ends at that count.
+            List<int> addedWidths = new List<int>();
+            // Counts the widths of 640 or more before the native one, each once as the settings
+            // dropdown lists them; if it is not found the index falls back to 0.
             foreach (Resolution res in resolutions)
             {
-                if (res.width >= 640)
+                if (res.width >= 640 && !addedWidths.Contains(res.width))
                 {
+                    addedWidths.Add(res.width);
                     if (res.width == nativeRes.width)
                     {
                         if (res.height == nativeRes.height)
@@ -66,7 +68,7 @@ public class ScreenResolutionManager : MonoBehaviour
                     currentIndex++;
                 }
             }
-            if (currentIndex == -1)
+            if (currentIndex == addedWidths.Count)
             {
                 currentIndex = 0;
             }

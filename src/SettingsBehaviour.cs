@@ -38,8 +38,9 @@ public class SettingsBehaviour : MonoBehaviour
     public void saveSettings()
     {
 
-        // Each setting is applied only when it differs from its stored value, which defaults to 0.
-        int currentResolution = PlayerPrefs.GetInt("resolution_dropdown", 0);
+        // Each setting is applied only when it differs from its stored value, which defaults to 0;
+        // with no stored resolution any choice is applied.
+        int currentResolution = PlayerPrefs.GetInt("resolution_dropdown", -1);
         int currentScreenMode = PlayerPrefs.GetInt("screen_dropdown", 0);
         int currentAA = PlayerPrefs.GetInt("antialiasing_dropdown", 0);
         

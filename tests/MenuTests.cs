@@ -44,6 +44,18 @@ public class MenuTests : PlayTest
         resumedAtClue1();
     }
 
+    [Fact]
+    public void continueResumesInTheRoomWhereTheGameWasSaved()
+    {
+        startGame(3);
+        run("tap HallwayDoor", "wait 6", "tap hall1", "wait 5", "click Open the closet", "wait 6");
+        restart();
+        run("click English", "click Continue", "wait 0.5", "click UI/Clue/CloseBtn");
+        Assert.Equal("Hallway,GameScene", scenes);
+        run("tap BedroomDoor", "wait 6");
+        Assert.Equal("GameScene,Bedroom", scenes);
+    }
+
     void resumedAtClue1()
     {
         Assert.Equal(1, GameState.getInstance().activeClueIndex);
