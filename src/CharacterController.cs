@@ -135,6 +135,7 @@ public class CharacterController : MonoBehaviour
         }
         // Cleared so a later arrival cannot fire this item again.
         _clickedItem = null;
+        _isMovingTowardsItem = false;
         toggleMovement(false);
     }
 

@@ -9,12 +9,13 @@ using Xunit;
 
 /// <summary>
 /// Each test starts with its own persistent data folder, so no PlayerPrefs, fresh singletons and
-/// achievements, and the game's printed lines captured.
+/// achievements, and the game's printed lines and errors captured.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter output = new StringWriter();
-    readonly TextWriter _console = Console.Out;
+    protected readonly StringWriter errors = new StringWriter();
+    readonly TextWriter _console = Console.Out, _errorConsole = Console.Error;
     protected Host host;
 
     protected GameTest()
@@ -22,6 +23,7 @@ public abstract class GameTest : IDisposable
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "treasure-hunt-tests", Guid.NewGuid().ToString());
         SteamUserStats.ResetAll();
         Console.SetOut(output);
+        Console.SetError(errors);
         restart();
     }
 
@@ -55,6 +57,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(_console);
+        Console.SetError(_errorConsole);
         Directory.Delete(Application.persistentDataPath, true);
     }
 }

@@ -214,5 +214,8 @@ public class JobTests : PlayTest
         run("tap Pet");
         Assert.Equal("Poppy", text("UI/Interactions/Title"));
         Assert.Equal(new[] { "Pet Poppy", "Give a treat" }, options);
+        run("click UI/Interactions/CloseBtn", "tap bed7", "wait 0.3", "tap Pet", "wait 5");
+        Assert.Equal("Poppy", text("UI/Interactions/Title"));
+        Assert.DoesNotContain("Exception", errors.ToString());
     }
 }
