@@ -36,7 +36,7 @@ public abstract class PlayTest : GameTest
     }
 }
 
-public class JobTests : PlayTest
+public class GameplayTests : PlayTest
 {
     [Fact]
     public void introTapsThroughMomsNoteToTheFirstClue()
