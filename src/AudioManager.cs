@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
-    [SerializeField] public static Action<bool> playFootseps;
+    [SerializeField] public static Action<bool> playFootsteps;
     [SerializeField] public static Action<bool> playMusic;
     [SerializeField] public static Action<bool> playDialogue;
     [SerializeField] public static Action<bool> fadeMusic;
@@ -51,7 +51,7 @@ public class AudioManager : MonoBehaviour
         
         playMusic += onPlayMenuBg;
         playDialogue += onPlayDialogue;
-        playFootseps += onPlayFootSteps;
+        playFootsteps += onPlayFootSteps;
         onSuccess += onSuccessfulAssign;
         onVolumesChanged += setVolumes;
         fadeMusic += fadeOutMusic;
@@ -64,7 +64,7 @@ public class AudioManager : MonoBehaviour
     {
         playMusic -= onPlayMenuBg;
         playDialogue -= onPlayDialogue;
-        playFootseps -= onPlayFootSteps;
+        playFootsteps -= onPlayFootSteps;
         onVolumesChanged -= setVolumes;
         fadeMusic -= fadeOutMusic;
         onToggleMusic -= toggleMusic;

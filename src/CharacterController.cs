@@ -230,7 +230,7 @@ public class CharacterController : MonoBehaviour
         animatedModel.SetActive(start);
         idleModel.SetActive(!start);
         animatedModel.GetComponent<Animator>().SetBool("isRunning", start);
-        AudioManager.playFootseps(start);
+        AudioManager.playFootsteps(start);
     }
 
 

@@ -10,7 +10,7 @@ public class InputManager : MonoBehaviour
     public GameObject uiRoot;
     public GameObject dialogueParent;
     
-    GameObject _selectedTree;
+    GameObject _selectedObject;
     
     bool _disable;
     
@@ -115,7 +115,7 @@ public class InputManager : MonoBehaviour
         }
     }
 
-    void showDialog(GameObject tree)
+    void showDialog(GameObject gObj)
     {
         uiRoot.SetActive(true);
     }
@@ -125,22 +125,22 @@ public class InputManager : MonoBehaviour
     /// </summary>
     void moveToSelectedLayer(GameObject gObj)
     {
-        if (_selectedTree != null)
+        if (_selectedObject != null)
         {
-            changeObjectLayerTo(_selectedTree, "Default");
+            changeObjectLayerTo(_selectedObject, "Default");
 
         }
 
-        _selectedTree = gObj;
-        changeObjectLayerTo(_selectedTree, "Selected");
+        _selectedObject = gObj;
+        changeObjectLayerTo(_selectedObject, "Selected");
     }
 
     void removeFromSelectedLayer()
     {
-        if (_selectedTree != null)
+        if (_selectedObject != null)
         {
-            changeObjectLayerTo(_selectedTree, "Default");
-            _selectedTree = null;
+            changeObjectLayerTo(_selectedObject, "Default");
+            _selectedObject = null;
         }
     }
 
@@ -150,10 +150,10 @@ public class InputManager : MonoBehaviour
     /// </summary>
     void changeObjectLayerTo(GameObject gObj, string newLayerName)
     {
-        Transform treeModel = gObj.transform.GetChild(0);
-        for (int i = 0; i < treeModel.transform.childCount; i++)
+        Transform model = gObj.transform.GetChild(0);
+        for (int i = 0; i < model.transform.childCount; i++)
         {
-            treeModel.transform.GetChild(i).gameObject.layer = LayerMask.NameToLayer(newLayerName);
+            model.transform.GetChild(i).gameObject.layer = LayerMask.NameToLayer(newLayerName);
         }
     }
 

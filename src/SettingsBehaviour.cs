@@ -147,11 +147,11 @@ public class SettingsBehaviour : MonoBehaviour
 
         TextMeshProUGUI screenMode = transform.Find("ScreenMode").GetComponentInChildren<TextMeshProUGUI>();
         screenMode.text = TextUtils.getText("screen_mode");
-        List<TMP_Dropdown.OptionData> options1 = transform.Find("ScreenMode").GetComponentInChildren<TMP_Dropdown>().options;
+        List<TMP_Dropdown.OptionData> screenModeOptions = transform.Find("ScreenMode").GetComponentInChildren<TMP_Dropdown>().options;
         // Option 0 must be full screen and option 1 windowed, matching saveSettings where 0 means
         // full screen.
-        options1[0].text = TextUtils.getText("full_screen");
-        options1[1].text = TextUtils.getText("windowed");
+        screenModeOptions[0].text = TextUtils.getText("full_screen");
+        screenModeOptions[1].text = TextUtils.getText("windowed");
 
         TextMeshProUGUI res = transform.Find("Resolution").GetComponentInChildren<TextMeshProUGUI>();
         res.text = TextUtils.getText("resolution");

@@ -25,9 +25,9 @@ public class TextAssetBehaviour : MonoBehaviour
         
     }
 
-    public void applyFont(TextMeshProUGUI asset, bool isJap)
+    public void applyFont(TextMeshProUGUI asset, bool isJapanese)
     {
-        if (isJap)
+        if (isJapanese)
         {
             asset.font = jpAsset;
         }

@@ -157,12 +157,11 @@ public class UIBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// isMontserrate is true for the "jp" language and removes the extra blank line after each
-    /// part.
+    /// For the "jp" language the extra blank line after each part is left out.
     /// </summary>
     public void onClueOpened()
     {
-        var isMontserrate = PlayerPrefs.GetString("lang", "en").Equals("jp");
+        var isJapanese = PlayerPrefs.GetString("lang", "en").Equals("jp");
 
         clueParent.gameObject.SetActive(true);
 
@@ -174,12 +173,12 @@ public class UIBehaviour : MonoBehaviour
         var data = GameModel.getInstance().clues[index];
 
         var text = clue.GetComponentInChildren<TextMeshProUGUI>();
-        text.text = data.text + "\n" + (isMontserrate ? "" : "\n");
+        text.text = data.text + "\n" + (isJapanese ? "" : "\n");
 
         if (data.clue1.Length > 0)
-            text.text += "<color=\"red\" >-- " + data.clue1 + "\n" + (isMontserrate ? "" : "\n");
+            text.text += "<color=\"red\" >-- " + data.clue1 + "\n" + (isJapanese ? "" : "\n");
         if (data.clue2.Length > 0)
-            text.text += "-- " + data.clue2 + "</color>\n" + (isMontserrate ? "" : "\n");
+            text.text += "-- " + data.clue2 + "</color>\n" + (isJapanese ? "" : "\n");
 
         text.text += TextUtils.getText("Mom");
 
