@@ -187,8 +187,7 @@ public class CharacterController : MonoBehaviour
             {
                 // Probes three steps ahead. Once blocked, _stop stays set until the routine
                 // finishes.
-                bool t = moveHandler.canMove(nextPos + 3 * distPerFrame * dir);
-                _stop = _stop | !t;
+                _stop = _stop | !moveHandler.canMove(nextPos + 3 * distPerFrame * dir);
             }
             
 

@@ -39,8 +39,7 @@ public class GameModel
         
         string jsonString = (Resources.Load(fileName) as TextAsset).text;
         // JsonUtility fills public fields by name. Missing keys keep their field defaults.
-        GameModel model = JsonUtility.FromJson<GameModel>(jsonString);
-        return model;
+        return JsonUtility.FromJson<GameModel>(jsonString);
     }
 
     /// <summary>

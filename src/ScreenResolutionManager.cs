@@ -33,7 +33,6 @@ public class ScreenResolutionManager : MonoBehaviour
             {
                 if (Screen.fullScreen)
                 {
-                    Resolution preVal = Screen.currentResolution;
                     Screen.fullScreen = false;
                     yield return null;
                     yield return null;
